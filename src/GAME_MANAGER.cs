@@ -240,11 +240,8 @@ public class GAME_MANAGER : MonoBehaviour {
 	void Start ()
 	{
 
-		// The drift best is read into memory and the stored value is then set to 0, so the saved
-		// drift best only holds what this session writes.
 		JUMP_SHOW_best = PlayerPrefs.GetFloat("JUMP_BEST_TIME");
 		DRIFT_SHOW_best = PlayerPrefs.GetFloat("DRIFT_BEST_TIME");
-		PlayerPrefs.SetFloat("DRIFT_BEST_TIME",0);
 
 		PLAYER_XP = PlayerPrefs.GetFloat("PLAYER_XP",PLAYER_XP); 
 		PLAYER_LEVEL = PlayerPrefs.GetInt("PLAYER_LEVEL",PLAYER_LEVEL);
@@ -610,7 +607,8 @@ public class GAME_MANAGER : MonoBehaviour {
 
 		}
 
-		if(DRIFT_END < 0.2f)
+		// The popup stays up while the drift goes on, but not in checkpoint mode.
+		if(CHECKPOINT_MODE==1)
 		{
 			DRIFT_WINDOW.SetActive(false);
 		}
