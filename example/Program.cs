@@ -90,8 +90,8 @@ public static class Engine {
 				break;
 			}
 		}
-		catch (Exception) {
-			Reported.lines.Add("cannot run: " + line);
+		catch (Exception e) {
+			Reported.lines.Add("cannot run: " + line + " (" + e.GetBaseException().Message + ")");
 		}
 		if (Application.quitRequested)
 			quit = true;

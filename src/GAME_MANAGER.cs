@@ -408,6 +408,7 @@ public class GAME_MANAGER : MonoBehaviour {
 			KANISTRA_OBJ.SetActive(false);
 		}
 			KANISTRA_TEXT.text="FOUND " + ALL_KANISTR + " is 50";
+			PlayerPrefs.SetInt("ALL_KANISTR",ALL_KANISTR);
 			kanistr_window_show=3f;
 			ADD_KANISTRA.SetActive(true);
 			SHOW_KANISTR_WINDOW=0;
