@@ -26,7 +26,8 @@ public static class Engine {
 		{ "EXIT_NEWLEVEL_MENU", "EXIT_BUTTON" },
 	};
 
-	static readonly string[] SHOWN_AT_START = { "KANISTRA_OBJ", "AMBINET_SND" };
+	/// <summary>The world objects; the other GameObject fields are UI panels, which start hidden.</summary>
+	static readonly string[] SHOWN_AT_START = { "KANISTRA_OBJ", "AMBINET_SND", "BUGGY1", "BUGGY2", "AI_BUGGY1", "AI_BUGGY2", "AI_BUGGY3", "AI_BUGGY4", "ANIMALS" };
 
 	public static void LoadScene(int index) {
 		Application.loadedLevel = index;
