@@ -166,8 +166,6 @@ public static class Program {
 	public static void Main(string[] args) {
 		string prefs = args.Length > 0 ? args[0] : "player.prefs";
 		PlayerPrefs.Load(prefs);
-		Engine.quit = false;
-		Application.quitRequested = false;
 		Engine.LoadScene(0);
 		Console.Write(Engine.Show());
 		string line;
