@@ -14,7 +14,6 @@ using UnityStandardAssets.ImageEffects;
 public static class Engine {
 
 	public static MonoBehaviour script;
-	public static bool quit;
 
 	/// <summary>Buttons that a method is tied to: a press of a disabled or non-interactable one does nothing.</summary>
 	static readonly Dictionary<string, string> BUTTON_OF = new Dictionary<string, string> {
@@ -94,9 +93,7 @@ public static class Engine {
 		catch (Exception e) {
 			Reported.lines.Add("cannot run: " + line + " (" + e.GetBaseException().Message + ")");
 		}
-		if (Application.quitRequested)
-			quit = true;
-		else if (Application.levelRequested >= 0)
+		if (!Application.quitRequested && Application.levelRequested >= 0)
 			LoadScene(Application.levelRequested);
 	}
 
@@ -169,7 +166,7 @@ public static class Program {
 		Engine.LoadScene(0);
 		Console.Write(Engine.Show());
 		string line;
-		while (!Engine.quit && (line = Console.ReadLine()) != null) {
+		while (!Application.quitRequested && (line = Console.ReadLine()) != null) {
 			Engine.Run(line);
 			Console.Write(Engine.Show());
 		}

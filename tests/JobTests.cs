@@ -22,7 +22,7 @@ public class JobTests {
 		Time.frameCount = 0;
 		QualitySettings.currentLevel = QualityLevel.Fast;
 		RenderSettings.fogStartDistance = RenderSettings.fogEndDistance = 0f;
-		Application.quitRequested = Engine.quit = false;
+		Application.quitRequested = false;
 		Reported.lines.Clear();
 	}
 
@@ -240,7 +240,7 @@ public class JobTests {
 		Assert.Equal(0, PlayerPrefs.GetInt("PLAYER_LEVEL", -1));
 		StartGame();
 		Play("click CLOSE_TUTORIAL2", "key Escape", "click QUIT_GAME", "click REALLY_GAME_YES");
-		Assert.True(Engine.quit);
+		Assert.True(Application.quitRequested);
 	}
 
 	[Fact]
