@@ -643,18 +643,18 @@ public class GAME_MANAGER : MonoBehaviour {
 		}
 		// A jump only counts above speed 40. Between 0.9 and 1.6 s of airtime the game runs at
 		// half speed. Past 1.6 s, normal speed returns and AFTER_JUMP arms the landing popup and
-		// jump XP.
+		// jump XP. Neither restarts the time that pause stopped.
 		if(IN_AIR==1 & SPEED >40f) 
 		{
 			air_time+=Time.deltaTime;
 			// This is truncated to whole seconds, so the current and best jump values are
 			// integers.
 			JUMP_SHOW_current=(int)air_time;
-			if(air_time > 0.9f)
+			if(air_time > 0.9f & Time.timeScale > 0f)
 			{
 				Time.timeScale = 0.5f;
 			}
-			if(air_time > 1.6f)
+			if(air_time > 1.6f & Time.timeScale > 0f)
 			{
 				AFTER_JUMP = 1;
 				Time.timeScale = 1;
