@@ -212,12 +212,9 @@ public class MENU_CONTROL : MonoBehaviour {
 
 	void Update () {
 
-		bool O = true;
-
-
 		// The single & evaluates both sides every frame. activeInHierarchy is false once
 		// START_TOUCH is hidden, so later taps are ignored.
-		if (Input.GetMouseButtonUp(0) & START_TOUCH.activeInHierarchy == O) {
+		if (Input.GetMouseButtonUp(0) & START_TOUCH.activeInHierarchy == true) {
 
 			AudioSource.PlayClipAtPoint (CLICK, Camera.main.transform.localPosition);
 			START_TOUCH.SetActive(false);
