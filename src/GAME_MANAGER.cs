@@ -3,7 +3,6 @@ using UnityStandardAssets;
 using UnityStandardAssets.ImageEffects;
 using AppodealAds.Unity.Api;
 using UnityEngine.UI;
-using System.Runtime.InteropServices.ComTypes;
 
 public class GAME_MANAGER : MonoBehaviour {
 
