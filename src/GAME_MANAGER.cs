@@ -439,7 +439,7 @@ public class GAME_MANAGER : MonoBehaviour {
 				ADS_WINDOW.SetActive(false);
 				ADS_TIMER2 = 0f;
 				ADS_TIMER = 0f;
-				AppodealAds.Unity.Api.Appodeal.show(3);
+				Appodeal.show(3);
 			}
 		}
 
@@ -701,7 +701,7 @@ public class GAME_MANAGER : MonoBehaviour {
 	public void TIME_IS_UP_OK()
 	{
 		AudioSource.PlayClipAtPoint(POPUP_SND2, Camera.main.transform.localPosition);
-		AppodealAds.Unity.Api.Appodeal.show(3);
+		Appodeal.show(3);
 		// Scene 0 is loaded here and in REALLY_MENU_YES, while the restart dialog reloads the
 		// current scene instead.
 		Application.LoadLevel (0); //restart game
@@ -754,7 +754,7 @@ public class GAME_MANAGER : MonoBehaviour {
 		Time.timeScale=1;
 		PlayerPrefs.SetFloat("PLAYER_XP",PLAYER_XP);
 		PlayerPrefs.SetInt("PLAYER_LEVEL",PLAYER_LEVEL);
-		AppodealAds.Unity.Api.Appodeal.show(3);
+		Appodeal.show(3);
 		Application.LoadLevel (Application.loadedLevel); //restart game
 	}
 
@@ -776,7 +776,7 @@ public class GAME_MANAGER : MonoBehaviour {
 		Time.timeScale=1;
 		PlayerPrefs.SetFloat("PLAYER_XP",PLAYER_XP);
 		PlayerPrefs.SetInt("PLAYER_LEVEL",PLAYER_LEVEL);
-		AppodealAds.Unity.Api.Appodeal.show(3);
+		Appodeal.show(3);
 		Application.LoadLevel (0); //restart game
 	}
 	
@@ -796,7 +796,7 @@ public class GAME_MANAGER : MonoBehaviour {
 		AudioSource.PlayClipAtPoint(POPUP_SND2, Camera.main.transform.localPosition);
 		PAUSE_WINDOW.SetActive(false);
 		REALLY_QUITGAME.SetActive(false);
-		AppodealAds.Unity.Api.Appodeal.show(3);
+		Appodeal.show(3);
 		PlayerPrefs.SetFloat("PLAYER_XP",PLAYER_XP);
 		PlayerPrefs.SetInt("PLAYER_LEVEL",PLAYER_LEVEL);
 		Application.Quit();
@@ -823,7 +823,7 @@ public class GAME_MANAGER : MonoBehaviour {
 
 			NEW_LEVEL_WINDOW.SetActive(false);
 			
-			AppodealAds.Unity.Api.Appodeal.show(128);
+			Appodeal.show(128);
 
 
 	}

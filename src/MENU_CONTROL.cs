@@ -207,7 +207,7 @@ public class MENU_CONTROL : MonoBehaviour {
 		MAIN_MENU.SetActive (false);
 		OPTIONS.SetActive (false);
 		SELECT_BUGGY.SetActive(false);
-		AppodealAds.Unity.Api.Appodeal.initialize("APPODEAL_APP_KEY", 131);
+		Appodeal.initialize("APPODEAL_APP_KEY", 131);
 	}
 
 	void Update () {
