@@ -141,7 +141,7 @@ public class GAME_MANAGER : MonoBehaviour {
 	private float ADS_TIMER; //when show ads
 	private float ADS_TIMER2; //when show ads
 
-	private int show_tutoria2;
+	private int tutorial2_shown;
 
 
 
@@ -179,7 +179,7 @@ public class GAME_MANAGER : MonoBehaviour {
 			AI_BUGGY3.SetActive(true);
 			AI_BUGGY4.SetActive(true);
 		}
-		show_tutoria2 = PlayerPrefs.GetInt("FIRST_");
+		tutorial2_shown = PlayerPrefs.GetInt("FIRST_");
 
 		ALL_KANISTR=PlayerPrefs.GetInt("ALL_KANISTR");
 		// The fuel-can pickup object is hidden once 50 cans have been collected.
@@ -203,7 +203,7 @@ public class GAME_MANAGER : MonoBehaviour {
 		}
 
 		// The second tutorial is used only when the first one isn't being shown in this session.
-		if(show_tutoria2 == 0 & TUTORIAL_SHOW == 0)
+		if(tutorial2_shown == 0 & TUTORIAL_SHOW == 0)
 		{
 			TUTORIAL_SHOW = 2;
 			PlayerPrefs.SetInt("FIRST_",1);
